@@ -1,4 +1,6 @@
 using GALREVAN.Framework.ApiUtils;
+using GALREVAN.Framework.ApiUtils.Utils;
+using Npgsql;
 
 namespace GALREVAN.ZalroLio.ExtendApis
 {
@@ -12,6 +14,9 @@ namespace GALREVAN.ZalroLio.ExtendApis
 
 
             builder.Services.AddControllers();
+            builder.Services.AddApiVersioning().AddMvc();
+            builder.Services.AddSingleton(NpgsqlDataSource.Create(builder.Configuration.GetConnectionString("Default")));
+            builder.Services.AddSingleton<IHttpRequestHelper, HttpRequestHelper>();
             // Learn more about configuring Swagger/OpenAPI at https://aka.ms/aspnetcore/swashbuckle
             builder.Services.AddEndpointsApiExplorer();
             builder.Services.AddSwaggerGen();
