@@ -1,5 +1,7 @@
 using GALREVAN.Framework.ApiUtils;
 using GALREVAN.Framework.ApiUtils.Utils;
+using GALREVAN.ZalroLio.ExtendBusiness;
+using GALREVAN.ZalroLio.ExtendBusiness.Interface;
 using Npgsql;
 
 namespace GALREVAN.ZalroLio.ExtendApis
@@ -17,6 +19,7 @@ namespace GALREVAN.ZalroLio.ExtendApis
             builder.Services.AddApiVersioning().AddMvc();
             builder.Services.AddSingleton(NpgsqlDataSource.Create(builder.Configuration.GetConnectionString("Default")));
             builder.Services.AddSingleton<IHttpRequestHelper, HttpRequestHelper>();
+            builder.Services.AddScoped<ITransactionSummaryBusiness, TransactionSummaryBusiness>();
             // Learn more about configuring Swagger/OpenAPI at https://aka.ms/aspnetcore/swashbuckle
             builder.Services.AddEndpointsApiExplorer();
             builder.Services.AddSwaggerGen();
