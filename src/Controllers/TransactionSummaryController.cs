@@ -103,8 +103,8 @@ namespace GALREVAN.ZalroLio.ExtendApis.Controllers
             [FromQuery] decimal? TYGIA
         )
         {
-            // The query-string ApplicationId is used for the filter, not the applicationId handed
-            // to this callback by ExecuteFunction, so the two can differ.
+            // The applicationId handed to this callback by ExecuteFunction, when the caller's context
+            // has one, wins over the query-string ApplicationId.
             return await ExecuteFunction(
                 async (RequestUser actor, Guid? applicationId) =>
                 {
@@ -113,7 +113,7 @@ namespace GALREVAN.ZalroLio.ExtendApis.Controllers
                     // empty Guid or zero.
                     var queryModel = new TransactionSummaryQueryModel()
                     {
-                        ApplicationId = ApplicationId ?? Guid.Empty,
+                        ApplicationId = applicationId ?? ApplicationId ?? Guid.Empty,
                         id = id ?? Guid.Empty,
                         NHOMTH = NHOMTH ?? 0,
                         NHOM = NHOM ?? 0,
@@ -156,10 +156,11 @@ namespace GALREVAN.ZalroLio.ExtendApis.Controllers
         public async Task<IActionResult> ListAllAsync([FromBody] TransactionSummaryQueryModel queryModel)
         {
             // The body model is passed through as bound, so its defaults, including empty Guids,
-            // reach the business layer unchanged.
+            // reach the business layer unchanged, except its ApplicationId when the context has one.
             return await ExecuteFunction(
                 async (RequestUser actor, Guid? applicationId) =>
                 {
+                    queryModel.ApplicationId = applicationId ?? queryModel.ApplicationId;
                     var result = await _transactionSummaryBusiness.ListAllAsync(queryModel);
                     return result;
                 }
