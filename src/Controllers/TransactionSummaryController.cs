@@ -140,8 +140,7 @@ namespace GALREVAN.ZalroLio.ExtendApis.Controllers
                         TYGIA = TYGIA,
                     };
 
-                    var result = await _transactionSummaryBusiness.GetAllAsync(queryModel);
-                    return result;
+                    return await _transactionSummaryBusiness.GetAllAsync(queryModel);
                 }
             );
         }
@@ -161,8 +160,7 @@ namespace GALREVAN.ZalroLio.ExtendApis.Controllers
                 async (RequestUser actor, Guid? applicationId) =>
                 {
                     queryModel.ApplicationId = applicationId ?? queryModel.ApplicationId;
-                    var result = await _transactionSummaryBusiness.ListAllAsync(queryModel);
-                    return result;
+                    return await _transactionSummaryBusiness.ListAllAsync(queryModel);
                 }
             );
         }
